@@ -61,7 +61,7 @@ namespace WaveFileJoiner {
 				Assert.Equal(data.Length, r.ReadInt32());
 				Assert.Equal(data, r.ReadBytes(data.Length + 1));
 			}
-			Assert.False(files.Any(File.Exists));
+			Assert.DoesNotContain(files, File.Exists);
 		}
 
 		/// <summary>
