@@ -86,7 +86,7 @@ namespace WaveFileJoiner {
 		private void WriteHeader(string Filename) {
 			FileStream fs = null;
 			if(File.Exists(Filename)){
-				fs = new FileStream(Filename, FileMode.OpenOrCreate, FileAccess.Write);
+				fs = new FileStream(Filename, FileMode.Create, FileAccess.Write);
 			}else{
 				fs = new FileStream(Filename, FileMode.Create, FileAccess.Write);
 			}
@@ -118,16 +118,17 @@ namespace WaveFileJoiner {
 		public void Merge(string[] files, string outfile){
 			try{
 				Engine.ErrorDetail = string.Empty;
+				Engine.GlobalDataLength = 0;
 				Engine r = new Engine();
 				Engine res = new Engine();
 				res.DataLength = 0;
-				res.length = 0;
+				res.length = 36;
 				int it = 0;
 				foreach(string s in files){
 					it++;
 					r.ReadHeader(s);
 					res.DataLength +=r.DataLength;
-					res.length +=r.length;
+					res.length +=r.DataLength;
 					Console.WriteLine(StringResources.eVUxS6Lk3(0) + it.ToString());
 				}
 				it = 0;
@@ -161,8 +162,9 @@ namespace WaveFileJoiner {
 						}
 					}
 				}
-			}catch(Exception) {
+			}catch(Exception ex) {
 				Console.WriteLine(StringResources.eVUxS6Lk3(162));
+				Engine.ErrorDetail += ex.Message;
 			}
 		}
 		

@@ -31,7 +31,6 @@ namespace WaveFileJoiner {
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
 			try{
-				Engine.GlobalDataLength = 0;
 				new Engine().Merge(files, outfile);
 			}finally{
 				Console.SetOut(console);
@@ -40,7 +39,8 @@ namespace WaveFileJoiner {
 		}
 
 		/// <summary>
-		/// Three sources of different lengths join in order under one header, and are deleted.
+		/// After an earlier join, three sources of different lengths join in order under one header
+		/// over an older, longer output file, and are deleted.
 		/// </summary>
 		[Fact]
 		public void JoinsSourcesInOrder() {
@@ -48,9 +48,14 @@ namespace WaveFileJoiner {
 			string[] files = { Path.Combine(dir, "a.wav"), Path.Combine(dir, "b.wav"), Path.Combine(dir, "c.wav") };
 			byte[] data = WriteWave(files[0], 10, 0).Concat(WriteWave(files[1], 25, 100)).Concat(WriteWave(files[2], 3, 200)).ToArray();
 			string outfile = Path.Combine(dir, "out.wav");
+			WriteWave(outfile, 100, 0);
+			Merge(new[] { outfile }, Path.Combine(dir, "old.wav"));
+			File.WriteAllBytes(outfile, new byte[1000]);
 			string printed = Merge(files, outfile);
 			Assert.Contains(StringResources.eVUxS6Lk3(20) + "3", printed);
 			using(BinaryReader r = new BinaryReader(File.OpenRead(outfile))){
+				r.BaseStream.Position = 4;
+				Assert.Equal(36 + data.Length, r.ReadInt32());
 				r.BaseStream.Position = 22;
 				Assert.Equal(2, r.ReadInt16());
 				Assert.Equal(8000, r.ReadInt32());
@@ -65,13 +70,14 @@ namespace WaveFileJoiner {
 		}
 
 		/// <summary>
-		/// A missing source makes the join print its failure message instead of throwing.
+		/// A missing source makes the join print its failure message and set ErrorDetail instead of throwing.
 		/// </summary>
 		[Fact]
 		public void MissingSourcePrintsFailure() {
 			string dir = Directory.CreateTempSubdirectory().FullName;
 			string printed = Merge(new[] { Path.Combine(dir, "none.wav") }, Path.Combine(dir, "out.wav"));
 			Assert.Contains(StringResources.eVUxS6Lk3(162), printed);
+			Assert.Contains("none.wav", Engine.ErrorDetail);
 		}
 
 	}
