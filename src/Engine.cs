@@ -129,7 +129,7 @@ namespace WaveFileJoiner {
 					r.ReadHeader(s);
 					res.DataLength +=r.DataLength;
 					res.length +=r.DataLength;
-					Console.WriteLine(StringResources.eVUxS6Lk3(0) + it.ToString());
+					Console.WriteLine(StringResources.GetString(0) + it.ToString());
 				}
 				it = 0;
 				res.BitsPerSample = r.BitsPerSample;
@@ -149,21 +149,21 @@ namespace WaveFileJoiner {
 							bw.Write(read);
 						}
 					}
-					Console.WriteLine(StringResources.eVUxS6Lk3(20)+it.ToString());
+					Console.WriteLine(StringResources.GetString(20)+it.ToString());
 					try{
 						if(File.Exists(f)){
 							File.Delete(f);
 						}
 					}catch(Exception ex){
 						if(string.IsNullOrEmpty(Engine.ErrorDetail)){
-							Engine.ErrorDetail = StringResources.eVUxS6Lk3(42);
+							Engine.ErrorDetail = StringResources.GetString(42);
 						}else{
 							Engine.ErrorDetail += ex.ToString();
 						}
 					}
 				}
 			}catch(Exception ex) {
-				Console.WriteLine(StringResources.eVUxS6Lk3(162));
+				Console.WriteLine(StringResources.GetString(162));
 				Engine.ErrorDetail += ex.Message;
 			}
 		}

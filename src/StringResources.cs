@@ -8,7 +8,7 @@ namespace WaveFileJoiner {
 		/// Returns the message with the given number.
 		/// </summary>
 		/// <param name="id">Number of the message, as the engine passes it.</param>
-		public static string eVUxS6Lk3(int id) {
+		public static string GetString(int id) {
 			switch(id){
 				case 0: return "Read header of file ";
 				case 20: return "Joined file ";

@@ -52,7 +52,7 @@ namespace WaveFileJoiner {
 			Merge(new[] { outfile }, Path.Combine(dir, "old.wav"));
 			File.WriteAllBytes(outfile, new byte[1000]);
 			string printed = Merge(files, outfile);
-			Assert.Contains(StringResources.eVUxS6Lk3(20) + "3", printed);
+			Assert.Contains(StringResources.GetString(20) + "3", printed);
 			using(BinaryReader r = new BinaryReader(File.OpenRead(outfile))){
 				r.BaseStream.Position = 4;
 				Assert.Equal(36 + data.Length, r.ReadInt32());
@@ -76,7 +76,7 @@ namespace WaveFileJoiner {
 		public void MissingSourcePrintsFailure() {
 			string dir = Directory.CreateTempSubdirectory().FullName;
 			string printed = Merge(new[] { Path.Combine(dir, "none.wav") }, Path.Combine(dir, "out.wav"));
-			Assert.Contains(StringResources.eVUxS6Lk3(162), printed);
+			Assert.Contains(StringResources.GetString(162), printed);
 			Assert.Contains("none.wav", Engine.ErrorDetail);
 		}
 
