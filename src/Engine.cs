@@ -42,7 +42,7 @@ namespace WaveFileJoiner {
 		
 		#endregion
 		
-		#region Global width
+		#region Global values
 
 	    /// <summary>
 	    /// Length of wave file data (global allocation).
@@ -95,7 +95,7 @@ namespace WaveFileJoiner {
 			bw.Write(new char[4]{'R','I','F','F'});
 			bw.Write(length);
 			bw.Write(new char[8]{'W','A','V','E','f','m','t',' '});
-			bw.Write((int)16);
+			bw.Write(16);
 			bw.Write((short)1);
 			bw.Write(channels);
 			bw.Write(samplerate);
@@ -144,8 +144,8 @@ namespace WaveFileJoiner {
 						reader.Position = 44;
 						reader.Read(read, 0, read.Length);
 					}
-					using(FileStream writer1 = new FileStream(outfile,FileMode.Append,FileAccess.Write)){
-						using(BinaryWriter bw = new BinaryWriter(writer1)){
+					using(FileStream writer = new FileStream(outfile,FileMode.Append,FileAccess.Write)){
+						using(BinaryWriter bw = new BinaryWriter(writer)){
 							bw.Write(read);
 						}
 					}
